@@ -60,7 +60,7 @@ public class Administrator_Student_ViewStudents : System.Web.UI.Page
         //////////////////////////////////////////////////////////////////////
         int TotalRecord = Convert.ToInt16(ds.Tables[1].Rows[0][0].ToString());
 
-        bool IsFirst = PageIndex == 1;
+        bool IsFirst = PageIndex == 0;
         lnkFirst.Visible = !IsFirst;
         lnkPrev.Visible = !IsFirst;
 
@@ -146,6 +146,7 @@ public class Administrator_Student_ViewStudents : System.Web.UI.Page
             UsernameToMatch = e.CommandName;
         }
 
+        PageIndex = 0;
         BindStudentsList();
     }
 
@@ -161,7 +162,7 @@ public class Administrator_Student_ViewStudents : System.Web.UI.Page
             object index = ViewState["PageIndex"];
             if (index == null)
             {
-                return 1;
+                return 0;
             }
             else
             {

@@ -42,8 +42,8 @@ public class Administrator_Student_AddNewUser : System.Web.UI.Page
     protected void BindGenerationList()
     {
         int currentYear = DateTime.Now.Year;
-        int firstHarvardedYear = 2007;
-        for (int year = firstHarvardedYear; year <= currentYear; year++)
+        int firstGenerationYear = 2007;
+        for (int year = firstGenerationYear; year <= currentYear; year++)
         {
             Generation.Items.Add(year.ToString());
         }

@@ -134,8 +134,8 @@ public class Administrator_Student_StudentInformation : System.Web.UI.Page
     protected void BindGenerationList()
     {
         int currentYear = DateTime.Now.Year;
-        int firstHarvardedYear = 2007;
-        for (int year = firstHarvardedYear; year <= currentYear; year++)
+        int firstGenerationYear = 2007;
+        for (int year = firstGenerationYear; year <= currentYear; year++)
         {
             Generation.Items.Add(year.ToString());
         }

@@ -63,11 +63,10 @@ public class Administrator_Student_AddNewUser : System.Web.UI.Page
         }
 
         //12/09/2011
-        string ic = DateofBirth.Text;
         string[] dateParts;
         string password;
 
-        dateParts = ic.Split('/');
+        dateParts = DateofBirth.Text.Split('/');
 
         // Join the date back together
         password = string.Join("", dateParts);

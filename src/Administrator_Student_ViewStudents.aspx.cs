@@ -45,7 +45,7 @@ public class Administrator_Student_ViewStudents : System.Web.UI.Page
         cmd.CommandType = CommandType.StoredProcedure;
 
         cmd.Parameters.Add("@FirstName", SqlDbType.Char).Value = UsernameToMatch;
-        cmd.Parameters.Add("@pg", SqlDbType.Int).Value = Convert.ToInt16(PageIndex);
+        cmd.Parameters.Add("@pg", SqlDbType.Int).Value = PageIndex;
         cmd.Parameters.Add("@pgSize", SqlDbType.Int).Value = PageSize;
 
         SqlDataAdapter da = new SqlDataAdapter();
@@ -213,7 +213,7 @@ public class Administrator_Student_ViewStudents : System.Web.UI.Page
         cmd.CommandType = CommandType.StoredProcedure;
 
         cmd.Parameters.Add("@FirstName", SqlDbType.Char).Value = UsernameToMatch;
-        cmd.Parameters.Add("@pg", SqlDbType.Int).Value = Convert.ToInt16(PageIndex);
+        cmd.Parameters.Add("@pg", SqlDbType.Int).Value = PageIndex;
         cmd.Parameters.Add("@pgSize", SqlDbType.Int).Value = PageSize;
         SqlDataAdapter da = new SqlDataAdapter();
         da.SelectCommand = cmd;
